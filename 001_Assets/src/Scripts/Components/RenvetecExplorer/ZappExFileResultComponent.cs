@@ -35,5 +35,10 @@ namespace Assets.Scripts.Components.RenvetecExplorer
         public FolderInfo Folder => _data.Folder;
         public global::Assets.Scripts.Business.Results.FileResult File => _data.File;
         public int Index { get; set; }
+
+        public void SetData(ZappExFileResultData data)
+        {
+            _data = data;
+        }
     }
 }

@@ -85,6 +85,9 @@ namespace Assets.Scripts.Helpers.BrowsingHelpers
                 computers.Add(Environment.MachineName);
             }
 
+            // The discovered list names the local machine too, so the entries made before discovery go.
+            folderInfos.Clear();
+
             //Répondre en fonction des ordinateurs trouvés
             foreach (string computer in computers)
             {

@@ -1,0 +1,6 @@
+namespace Assets.Scripts.Business.Results
+{
+    public class FileResult : Renvetec.Api.Common.Results.FileResult
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace Assets.Scripts.Components
+{
+    public enum NotificationType
+    {
+        Information,
+        Error
+    }
+}

@@ -1,0 +1,6 @@
+namespace Assets.Scripts.Components.RenvetecExplorer
+{
+    public enum RenvetecExplorerButtonTypes
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Assets.Scripts.Components.RenvetecExplorer
+{
+    public class RenvetecExplorerComponent : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace Assets.Scripts.Helpers.PathHelpers
+{
+    public enum MountErrorCode
+    {
+        NotMounted,
+        Mounted
+    }
+}

@@ -1,0 +1,10 @@
+namespace Assets.Scripts.Helpers.PathHelpers
+{
+    public static class PathHelperFactory
+    {
+        public static AbstractPathHelper Create()
+        {
+            return new PcPathHelper();
+        }
+    }
+}

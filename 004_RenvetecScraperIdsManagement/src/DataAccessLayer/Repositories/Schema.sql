@@ -1,0 +1,9 @@
+CREATE TABLE IF NOT EXISTS Item (
+    Id TEXT PRIMARY KEY,
+    Type TEXT NOT NULL
+);
+CREATE TABLE IF NOT EXISTS Scraper (
+    ItemId TEXT NOT NULL REFERENCES Item (Id),
+    ScraperId TEXT NOT NULL,
+    ScraperName TEXT NOT NULL
+);

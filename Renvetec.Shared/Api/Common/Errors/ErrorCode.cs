@@ -1,0 +1,9 @@
+namespace Renvetec.Api.Common.Errors
+{
+    public enum ErrorCode
+    {
+        NoError,
+        NeedLogin,
+        PathNotFound
+    }
+}

@@ -1,0 +1,11 @@
+using Renvetec.Api.Common.Errors;
+
+namespace Renvetec.Api.Common.Results
+{
+    public class FoldersResult
+    {
+        public ErrorCode ErrorCode { get; set; }
+
+        public FolderInfo[] Folders { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Renvetec.Common
+{
+    public interface IRenvetecClient
+    {
+    }
+}

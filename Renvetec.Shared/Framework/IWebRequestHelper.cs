@@ -1,0 +1,7 @@
+namespace Renvetec.Framework
+{
+    public interface IWebRequestHelper
+    {
+        string Get(string url);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Renvetec.Framework
+{
+    public enum LogType
+    {
+        Default
+    }
+}

@@ -1,0 +1,12 @@
+namespace Renvetec.Models.Common
+{
+    public enum ItemType
+    {
+        Movie,
+        Serie,
+        SerieSeason,
+        SerieEpisode,
+        Saga,
+        Person
+    }
+}

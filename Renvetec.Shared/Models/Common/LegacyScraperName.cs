@@ -1,0 +1,10 @@
+namespace Renvetec.Models.Common
+{
+    public enum LegacyScraperName
+    {
+        Undefined,
+        Moviedb,
+        ImdbId,
+        TvDbId
+    }
+}

@@ -1,0 +1,11 @@
+namespace Renvetec.Models.Common
+{
+    public enum ScraperName
+    {
+        Undefined,
+        Imdb,
+        Tmdb,
+        TheTvdb,
+        Renvetec
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for Unity's KeyCode: the keys the scripts read.
+namespace UnityEngine
+{
+    public enum KeyCode
+    {
+        Escape = 27
+    }
+}

@@ -20,7 +20,7 @@ namespace Renvetec.Common
 
         public IEnumerator GetFolderRequest(string path, string user, string deviceName, string workgroup, string cryptedPassword, Action<FoldersResult> onResult)
         {
-            return Request("folders", onResult, ("path", path), ("user", user), ("device", deviceName), ("workgroup", workgroup), ("password", cryptedPassword));
+            return Request("folders", onResult, ("path", path), ("user", user), ("password", cryptedPassword));
         }
 
         public IEnumerator GetFilesRequest(string path, string[] extensions, Action<FilesResult> onResult)
@@ -30,17 +30,17 @@ namespace Renvetec.Common
 
         public IEnumerator GetSharedFolders(string path, string user, string cryptedPassword, string workgroup, Action<SharedFoldersResult> onResult)
         {
-            return Request("shares", onResult, ("path", path), ("user", user), ("password", cryptedPassword), ("workgroup", workgroup));
+            return Request("shares", onResult, ("path", path), ("user", user), ("password", cryptedPassword));
         }
 
         public IEnumerator TestCredentialRequest(FolderInfo path, string user, string cryptedPassword, Action<TestCredentialResult> onResult)
         {
-            return Request("credential", onResult, ("device", path.Name), ("path", path.Path), ("user", user), ("password", cryptedPassword));
+            return Request("credential", onResult, ("device", path.Name), ("user", user), ("password", cryptedPassword));
         }
 
         private IEnumerator Request<T>(string route, Action<T> onResult, params (string Name, string Value)[] parameters) where T : class
         {
-            string query = string.Join("&", parameters.Select(p => p.Name + "=" + Uri.EscapeDataString(p.Value ?? string.Empty)));
+            string query = string.Join("&", parameters.Where(p => p.Value != null).Select(p => p.Name + "=" + Uri.EscapeDataString(p.Value)));
             Task<string> answer = HttpClient.GetStringAsync(ServerAddress.TrimEnd('/') + "/" + route + "?" + query);
             while (answer.IsCompleted == false)
             {

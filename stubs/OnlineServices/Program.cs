@@ -4,6 +4,8 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using Newtonsoft.Json.Linq;
@@ -22,6 +24,7 @@ namespace Renvetec.OnlineServices
         public static HttpListener Start(int port, string dataFile)
         {
             JObject data = JObject.Parse(File.ReadAllText(dataFile));
+            data["folder"] = Path.GetDirectoryName(Path.GetFullPath(dataFile));
             var listener = new HttpListener();
             listener.Prefixes.Add("http://localhost:" + port + "/");
             listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
@@ -48,8 +51,17 @@ namespace Renvetec.OnlineServices
         private static void Answer(HttpListenerContext context, JObject data)
         {
             var query = context.Request.QueryString;
+            string path = context.Request.Url.AbsolutePath;
             JToken answer = null;
-            switch (context.Request.Url.AbsolutePath)
+            byte[] file = null;
+            if (path.StartsWith("/download/"))
+            {
+                // The installers are files beside the data file.
+                string installer = Path.Combine((string)data["folder"], Path.GetFileName(path));
+                file = File.Exists(installer) ? File.ReadAllBytes(installer) : null;
+            }
+
+            switch (path)
             {
                 case "/":
                     answer = "Renvetec online services";
@@ -59,12 +71,34 @@ namespace Renvetec.OnlineServices
                     string field = query["scraper"] == "Renvetec" ? "ZMediaDbId" : query["scraper"] + "Id";
                     answer = data["media"].FirstOrDefault(entry => (string)entry["Type"] == query["type"] && (string)entry[field] == query["id"]);
                     break;
+                case "/version/latest":
+                    answer = data["versions"][query["channel"]];
+                    break;
+                case "/reach":
+                    // Connects back to the caller on the port: a connection passes its firewall, the page its NAT.
+                    var caller = new UriBuilder("http", context.Request.RemoteEndPoint.Address.ToString(), int.Parse(query["port"])).Uri;
+                    answer = new JObject { ["Tcp"] = Try(() => new TcpClient(caller.Host.Trim('[', ']'), caller.Port).Dispose()),
+                                           ["Http"] = Try(() => new HttpClient().GetStringAsync(caller).Wait()) };
+                    break;
             }
 
-            byte[] body = Encoding.UTF8.GetBytes(answer?.ToString() ?? string.Empty);
-            context.Response.StatusCode = answer == null ? 404 : 200;
+            byte[] body = file ?? Encoding.UTF8.GetBytes(answer?.ToString() ?? string.Empty);
+            context.Response.StatusCode = answer == null && file == null ? 404 : 200;
             context.Response.OutputStream.Write(body, 0, body.Length);
             context.Response.Close();
+        }
+
+        private static bool Try(Action action)
+        {
+            try
+            {
+                action();
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
         }
     }
 }

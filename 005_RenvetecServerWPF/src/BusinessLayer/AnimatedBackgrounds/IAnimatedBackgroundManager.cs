@@ -1,0 +1,6 @@
+namespace Renvetec.BusinessLayer.AnimatedBackgrounds
+{
+    public interface IAnimatedBackgroundManager
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Renvetec.BusinessLayer.Api
+{
+    public interface IRenvetecAppHost
+    {
+        void Start(int port);
+
+        void Stop();
+    }
+}

@@ -1,0 +1,6 @@
+namespace Renvetec.BusinessLayer.Api
+{
+    public interface IRequestPrivilegeHelper
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Renvetec.BusinessLayer.Cache
+{
+    public interface ISqlCacheRepository
+    {
+    }
+}

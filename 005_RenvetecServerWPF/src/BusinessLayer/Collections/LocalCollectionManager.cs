@@ -1,0 +1,6 @@
+namespace Renvetec.BusinessLayer.Collections
+{
+    public class LocalCollectionManager : ICollectionManager
+    {
+    }
+}

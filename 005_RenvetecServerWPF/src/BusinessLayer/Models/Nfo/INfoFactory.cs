@@ -1,0 +1,6 @@
+namespace Renvetec.BusinessLayer.Models.Nfo
+{
+    public interface INfoFactory
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Renvetec.BusinessLayer.PathHelpers
+{
+    public class PcPathHelper : IPathHelper
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Renvetec.BusinessLayer.Pictures
+{
+    public class WindowsPictureHelper : IPictureHelper
+    {
+    }
+}

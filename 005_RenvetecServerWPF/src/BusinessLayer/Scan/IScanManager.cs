@@ -1,0 +1,6 @@
+namespace Renvetec.BusinessLayer.Scan
+{
+    public interface IScanManager
+    {
+    }
+}

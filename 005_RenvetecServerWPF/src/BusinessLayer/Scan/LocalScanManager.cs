@@ -1,0 +1,6 @@
+namespace Renvetec.BusinessLayer.Scan
+{
+    public class LocalScanManager : IScanManager
+    {
+    }
+}

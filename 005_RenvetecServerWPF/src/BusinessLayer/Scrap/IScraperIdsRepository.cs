@@ -1,0 +1,6 @@
+namespace Renvetec.BusinessLayer.Scrap
+{
+    public interface IScraperIdsRepository
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Renvetec.BusinessLayer.Scrap
+{
+    public class LocalCloudVideoIdToTitle : Renvetec.Common.Cloud.ICloudVideoIdToTitle
+    {
+    }
+}

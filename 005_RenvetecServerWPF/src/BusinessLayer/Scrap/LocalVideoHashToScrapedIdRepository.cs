@@ -1,0 +1,6 @@
+namespace Renvetec.BusinessLayer.Scrap
+{
+    public class LocalVideoHashToScrapedIdRepository : Renvetec.Common.Core.IVideoHashToScrapedIdRepository
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Renvetec.BusinessLayer.Scrap
+{
+    public class LocalVideoHashToSeasonEpisodeRepository : Renvetec.Common.Core.IVideoHashToSeasonEpisodeRepository
+    {
+    }
+}

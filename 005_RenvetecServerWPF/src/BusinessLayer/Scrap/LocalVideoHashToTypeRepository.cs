@@ -1,0 +1,6 @@
+namespace Renvetec.BusinessLayer.Scrap
+{
+    public class LocalVideoHashToTypeRepository : Renvetec.Common.Core.IVideoHashToTypeRepository
+    {
+    }
+}

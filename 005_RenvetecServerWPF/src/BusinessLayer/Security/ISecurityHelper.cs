@@ -1,0 +1,6 @@
+namespace Renvetec.BusinessLayer.Security
+{
+    public interface ISecurityHelper
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Renvetec.BusinessLayer.Smartphone
+{
+    public class LocalRequestPrivilegeHelper : Renvetec.BusinessLayer.Api.IRequestPrivilegeHelper
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Renvetec.BusinessLayer.Soundtracks
+{
+    public class LocalSoundtrackManager : ISoundtrackManager
+    {
+    }
+}

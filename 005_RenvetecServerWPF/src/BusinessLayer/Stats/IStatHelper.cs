@@ -1,0 +1,6 @@
+namespace Renvetec.BusinessLayer.Stats
+{
+    public interface IStatHelper
+    {
+    }
+}

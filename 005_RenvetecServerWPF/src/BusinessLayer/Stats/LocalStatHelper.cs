@@ -1,0 +1,6 @@
+namespace Renvetec.BusinessLayer.Stats
+{
+    public class LocalStatHelper : IStatHelper
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Renvetec.BusinessLayer.Tasks
+{
+    public class LocalTaskManager : ITaskManager
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Renvetec.Common.Cache
+{
+    public interface IWebCache
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Renvetec.Common.Cache
+{
+    public class WebCache : IWebCache
+    {
+    }
+}

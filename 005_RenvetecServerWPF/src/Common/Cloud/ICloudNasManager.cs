@@ -1,0 +1,6 @@
+namespace Renvetec.Common.Cloud
+{
+    public interface ICloudNasManager
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Renvetec.Common.Core
+{
+    public interface IVideoNameToScrapedIdRepository
+    {
+    }
+}

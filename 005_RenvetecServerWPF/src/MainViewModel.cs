@@ -51,9 +51,10 @@ namespace Renvetec.Server.WPF
             int port = ConfigurationManager.Configuration.Port;
             string servicesUrl = ConfigurationManager.Configuration.ServicesUrl;
             Pass(TestServer, await Task.Run(() => _webRequestHelper.Get("http://localhost:" + port + "/") != null));
-            string reach = await Task.Run(() => _webRequestHelper.Get(servicesUrl + "reach?port=" + port));
-            Pass(TestFirewall, reach != null && (bool)JObject.Parse(reach)["Tcp"]);
-            Pass(TestNat, reach != null && (bool)JObject.Parse(reach)["Http"]);
+            string answer = await Task.Run(() => _webRequestHelper.Get(servicesUrl + "reach?port=" + port));
+            JObject reach = answer == null ? null : JObject.Parse(answer);
+            Pass(TestFirewall, (bool?)reach?["Tcp"] == true);
+            Pass(TestNat, (bool?)reach?["Http"] == true);
             Pass(TestCloud, await Task.Run(() => _webRequestHelper.Get(servicesUrl) != null));
 
             MainWindow?.SetIcon(tests.All(test => test.Current == StateViewModel.State.Yep) ? StateViewModel.State.Yep : StateViewModel.State.Nop);

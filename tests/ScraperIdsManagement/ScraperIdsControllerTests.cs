@@ -80,6 +80,7 @@ namespace Renvetec.Tests.ScraperIdsManagement
             _controller.UpdateScraperIdToRenvetecId(603, "603", ApiItemType.Movie, ScraperName.Renvetec, _repository);
 
             Assert.Equal("Moviedb", StoredScraper(itemId).ScraperName);
+            Assert.Null(_controller.GetItemByScraperId(_repository, "tt0000001", ScraperName.Imdb, ItemType.Movie));
         }
 
         [Fact]

@@ -54,9 +54,10 @@ namespace Renvetec.DatabaseHelper
             }
             catch (Exception ex)
             {
-                // Any failure, including fewer than three arguments, only prints the message. The
-                // process still exits normally.
+                // Any failure, including fewer than three arguments, prints the message and exits
+                // with code 1.
                 Console.WriteLine(ex.Message);
+                Environment.ExitCode = 1;
             }
         }
     }

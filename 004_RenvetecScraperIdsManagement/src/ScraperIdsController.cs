@@ -266,8 +266,8 @@ namespace Renvetec.ScraperIdsManagement
         /// <param name="repository">Repository</param>
         public void UpdateScraperIdToRenvetecId(int? renvetecId, string scraperId, Api.Common.ItemType itemType, ScraperName scraperName, Repository repository)
         {
-            // Does nothing without a Renvetec id, a guide id and a known guide.
-            if (renvetecId.HasValue && !string.IsNullOrWhiteSpace(scraperId) && scraperName != ScraperName.Undefined)
+            // Does nothing without a Renvetec id (zero means unmapped), a guide id and a known guide.
+            if (renvetecId.HasValue && renvetecId != 0 && !string.IsNullOrWhiteSpace(scraperId) && scraperName != ScraperName.Undefined)
             {
                 // Stored rows use legacy guide names, so the match must use the legacy name; a
                 // guide with no legacy name (Renvetec itself) is never rewritten.
@@ -374,20 +374,23 @@ namespace Renvetec.ScraperIdsManagement
             }
 
             // External guide ids are replaced by the Renvetec id so the composite key is always
-            // built from the vendor id when one is known.
+            // built from the vendor id; a missing or zero one means the API could not map the item.
             if (actualScraperName == ScraperName.Imdb || actualScraperName == ScraperName.Tmdb || actualScraperName == ScraperName.TheTvdb)
             {
                     var idsGenericItem = this.GetIdsByItemId(repository, itemIdToAssociate);
-                    if (idsGenericItem == null)
+                    if (idsGenericItem == null || !idsGenericItem.ZMediaDbId.HasValue || idsGenericItem.ZMediaDbId == 0)
                     {
                         return null;
                     }
                     idToLinkStr = idsGenericItem.ZMediaDbId.ToString();
                 }
 
-            // The item is dereferenced without a null check; GetScraperByItemId has already
-            // returned null for non-Renvetec rows whose item is missing.
+            // GetScraperByItemId returns Renvetec rows without reading their item, so it may be missing.
             Item item = repository.ItemRepository.GetItem(itemIdToAssociate);
+            if (item == null)
+            {
+                return null;
+            }
 
             return this.GetComposedScraperId(GetApiCommonItemTypeFromModelItemType(item.Type), idToLinkStr);
         }

@@ -142,6 +142,7 @@ namespace Renvetec.Tests.Assets
             Assert.Null(SmbShares(server, PasswordCrypter.Encrypt("wrong")));
             Assert.True(Run<bool>(server, onResult => server.TestCredential(Device, TestServer.User, Crypted, onResult)));
             Assert.False(Run<bool>(server, onResult => server.TestCredential(Device, "intruder", Crypted, onResult)));
+            Assert.Equal(ErrorCode.NoError, Folders(server, Device).ErrorCode);
         }
 
         [Fact]

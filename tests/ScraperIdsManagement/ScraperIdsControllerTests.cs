@@ -30,13 +30,13 @@ namespace Renvetec.Tests.ScraperIdsManagement
             File.Delete(_databasePath);
         }
 
-        private Guid AddItem(ItemType type, string scraperId, string scraperName)
+        private Guid AddItem(ItemType type, string scraperId, string scraperName, bool withItem = true)
         {
             Guid id = Guid.NewGuid();
-            using (var connection = new System.Data.SQLite.SQLiteConnection("Data Source=" + _databasePath))
+            using (var connection = new System.Data.SQLite.SQLiteConnection("Data Source=" + _databasePath + (withItem ? "" : "; Foreign Keys=False")))
             {
                 connection.Open();
-                var command = new System.Data.SQLite.SQLiteCommand("INSERT INTO Item VALUES (@id, @type); INSERT INTO Scraper VALUES (@id, @scraperId, @scraperName);", connection);
+                var command = new System.Data.SQLite.SQLiteCommand((withItem ? "INSERT INTO Item VALUES (@id, @type); " : "") + "INSERT INTO Scraper VALUES (@id, @scraperId, @scraperName);", connection);
                 command.Parameters.AddWithValue("@id", id.ToString());
                 command.Parameters.AddWithValue("@type", type.ToString());
                 command.Parameters.AddWithValue("@scraperId", scraperId);
@@ -73,6 +73,7 @@ namespace Renvetec.Tests.ScraperIdsManagement
         public void UndefinedOrRenvetecNamesAndMissingRenvetecIdsUpgradeNothing()
         {
             Guid itemId = AddItem(ItemType.Movie, "603", "Moviedb");
+            Guid unmapped = AddItem(ItemType.Movie, "tt0000001", "ImdbId");
 
             Assert.Null(_controller.GetScraperIds("603", ApiItemType.Movie, ScraperName.Undefined, _repository));
             Assert.Equal(603, _controller.GetScraperIds("603", ApiItemType.Movie, ScraperName.Renvetec, _repository).ZMediaDbId);
@@ -81,6 +82,7 @@ namespace Renvetec.Tests.ScraperIdsManagement
 
             Assert.Equal("Moviedb", StoredScraper(itemId).ScraperName);
             Assert.Null(_controller.GetItemByScraperId(_repository, "tt0000001", ScraperName.Imdb, ItemType.Movie));
+            Assert.Equal("ImdbId", StoredScraper(unmapped).ScraperName);
         }
 
         [Fact]
@@ -146,9 +148,13 @@ namespace Renvetec.Tests.ScraperIdsManagement
         public async System.Threading.Tasks.Task ComposedIdsAndNameConvertersGiveTheStatedKeys()
         {
             Guid imdbItem = AddItem(ItemType.Movie, "tt0133093", "Imdb");
+            Guid unmapped = AddItem(ItemType.Movie, "tt0000002", "Imdb");
+            Guid withoutItem = AddItem(ItemType.Movie, "603", "Renvetec", false);
             var ids = new IdsGenericItem { ImdbId = "tt1", TheTvdbId = "2", TmdbId = "3" };
 
             Assert.Equal("Movie603", await _controller.GetComposedScraperIdByItemId(_repository, imdbItem));
+            Assert.Null(await _controller.GetComposedScraperIdByItemId(_repository, unmapped));
+            Assert.Null(await _controller.GetComposedScraperIdByItemId(_repository, withoutItem));
             Assert.Equal("Saga42", _controller.GetComposedScraperId(ApiItemType.Saga, "42"));
             Assert.Equal(new[] { "ImdbIdtt1", "TvDbId2", "Moviedb3", null },
                          new[] { ApiItemType.Movie, ApiItemType.Serie, ApiItemType.Saga, ApiItemType.Person }.Select(type => _controller.GetOldComposedScraperId(type, ids)));

@@ -10,7 +10,7 @@ namespace Assets.Scripts.Components.UI
         //In order to synchronize the different ItemGrid of DataLoader,
         //must declare in a static field the total numbers of items
         public static int Compteur { get; private set; }
-        private readonly object _lock = new object(); //To allow synchronization
+        private static readonly object _lock = new object(); //To allow synchronization
 
 
         /// <summary>
@@ -18,7 +18,10 @@ namespace Assets.Scripts.Components.UI
         /// </summary>
         public LoadingItem()
         {
-            Compteur++;
+            lock (_lock)
+            {
+                Compteur++;
+            }
             LoadingSingleton.Instance.Refresh();
         }
 

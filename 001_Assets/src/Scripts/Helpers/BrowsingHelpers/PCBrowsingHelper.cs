@@ -69,7 +69,7 @@ namespace Assets.Scripts.Helpers.BrowsingHelpers
             }
 
             // Reset so the list is only filled by the worker thread; it is read after
-            // WaitThreadOver returns.
+            // WaitThreadOver returns, and stays null if discovery throws.
             computers = null;
 
             ThreadedMethod threadedMethod = new ThreadedMethod(() =>
@@ -78,6 +78,8 @@ namespace Assets.Scripts.Helpers.BrowsingHelpers
                                                                });
 
             yield return StartCoroutine(threadedMethod.WaitThreadOver());
+
+            computers = computers ?? new List<string>();
 
             // Makes sure the local machine appears in the discovered list too.
             if (computers.Contains(Environment.MachineName) == false)
@@ -421,7 +423,18 @@ namespace Assets.Scripts.Helpers.BrowsingHelpers
                 path = path + Path.DirectorySeparatorChar;
             }
 
-            foreach (string dict in Directory.GetDirectories(path))
+            string[] directories = new string[0];
+            try
+            {
+                directories = Directory.GetDirectories(path);
+            }
+            catch (UnauthorizedAccessException ex)
+            {
+                // An access-denied folder is listed empty and its error is shown with the other browsing errors.
+                BrowsingErrorMessage.PrepareErrorMessageIfNeeded(ex);
+            }
+
+            foreach (string dict in directories)
             {
                 FileAttributes flags = File.GetAttributes(dict);
                 string folderName = Path.GetFileName(dict);

@@ -98,8 +98,8 @@ namespace Assets.Scripts.Helpers.BrowsingHelpers
 
             TestCredentialResult result = null;
 
-            // Credentials are stored only when the server answers without error; IsValid alone
-            // then decides the result.
+            // Credentials are stored only when the server answers without error and finds them
+            // valid; IsValid alone then decides the result.
             yield return StartCoroutine(RenvetecClient.TestCredentialRequest(path, username, cryptedPassword, (requestResult) => result = requestResult));
 
             if (result == null || result.ErrorCode != ErrorCode.NoError)
@@ -108,8 +108,11 @@ namespace Assets.Scripts.Helpers.BrowsingHelpers
                 yield break;
             }
 
-            User = username;
-            CryptedPassword = cryptedPassword;
+            if (result.IsValid)
+            {
+                User = username;
+                CryptedPassword = cryptedPassword;
+            }
 
             onResult(result.IsValid);
         }

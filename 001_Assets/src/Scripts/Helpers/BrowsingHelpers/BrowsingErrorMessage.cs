@@ -46,7 +46,7 @@ namespace Assets.Scripts.Helpers.BrowsingHelpers
                 return;
             }
 
-            PrepareErrorMessageIfNeeded((int)-1);
+            PrepareErrorMessageIfNeeded(-1);
         }
 
         public static void PrepareErrorMessageIfNeeded(int errorCode)

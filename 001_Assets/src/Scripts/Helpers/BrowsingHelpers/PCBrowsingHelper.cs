@@ -35,7 +35,7 @@ namespace Assets.Scripts.Helpers.BrowsingHelpers
             result.Add(FolderInfo.Create(FolderSelectComponent.RenvetecShareDrives, "", FolderInfoType.SHARE_DRIVE, BrowseStorageMethod.None));
             result.Add(FolderInfo.Create(FolderSelectComponent.LocalDrives, "", FolderInfoType.SHARE_DEVICE, BrowseStorageMethod.None));
 
-            onGetDevicesCompleted(new Renvetec.Api.Common.Results.FoldersResult
+            onGetDevicesCompleted(new FoldersResult
                                   {
                                       ErrorCode = ErrorCode.NoError,
                                       Folders = result.ToArray()
@@ -48,8 +48,6 @@ namespace Assets.Scripts.Helpers.BrowsingHelpers
         /// </summary>
         public override IEnumerator GetDevices(Action<FoldersResult> onGetDevicesCompleted)
         {
-            FoldersResult resultFolder = null;
-
             List<string> computers = new List<string>()
                                      {
                                          Environment.MachineName
@@ -102,27 +100,11 @@ namespace Assets.Scripts.Helpers.BrowsingHelpers
                                 });
             }
 
-            resultFolder = new FoldersResult
-                           {
-                               ErrorCode = ErrorCode.NoError,
-                               Folders = folderInfos.ToArray()
-                           };
-
-            var computers2 = new List<FolderInfo>();    
-
-            if (resultFolder.Folders != null && resultFolder.Folders.Length > 0)
-            {
-                computers2.AddRange(resultFolder.Folders);
-            }
-             
-
-            var result = new FoldersResult
-                         {
-                             ErrorCode = ErrorCode.NoError,
-                             Folders = computers2.ToArray()
-                         };
-
-            onGetDevicesCompleted(result);
+            onGetDevicesCompleted(new FoldersResult
+                                  {
+                                      ErrorCode = ErrorCode.NoError,
+                                      Folders = folderInfos.ToArray()
+                                  });
         }
 
         /// <summary>
@@ -290,19 +272,19 @@ namespace Assets.Scripts.Helpers.BrowsingHelpers
                                                                            }));
             }
 
-            FoldersResult resultFoders;
+            FoldersResult resultFolders;
 
             // With NeedLogin, the folders found are discarded and only the error code is returned.
             if (shareAccess == ShareAccess.NeedLogin)
             {
-                resultFoders = new FoldersResult
+                resultFolders = new FoldersResult
                 {
                     ErrorCode = ErrorCode.NeedLogin
                 };
             }
             else
             {
-                resultFoders = new FoldersResult
+                resultFolders = new FoldersResult
                 {
                     ErrorCode = ErrorCode.NoError,
                     Folders = result.ToArray()
@@ -311,17 +293,16 @@ namespace Assets.Scripts.Helpers.BrowsingHelpers
 
             if (onCompleted != null)
             {
-                onCompleted(resultFoders);
+                onCompleted(resultFolders);
             }
         }
 
         public override IEnumerator GetFiles(List<FolderInfo> pathList, string[] extensions, Action<FilesResult> onRefreshCompleted)
         {
-            FilesResult resultFiles = null;
             // Uses the last path element; an empty list makes path null.
             FolderInfo path = pathList.LastOrDefault();
 
-            resultFiles = RenvetecBusiness.Instance.GetFilesFromUnity(path.Path, extensions);
+            FilesResult resultFiles = RenvetecBusiness.Instance.GetFilesFromUnity(path.Path, extensions);
             if (onRefreshCompleted != null) { onRefreshCompleted(resultFiles); }
             yield break;
         }
@@ -400,10 +381,8 @@ namespace Assets.Scripts.Helpers.BrowsingHelpers
                     }
                 }
 
-                FolderInfo[] drivesInfos = drives.Distinct().Select(k => FolderInfo.Create(k, k, FolderInfoType.DRIVE, BrowseStorageMethod.None, null))
-                                                 .ToArray();
-
-                return drivesInfos;
+                return drives.Distinct().Select(k => FolderInfo.Create(k, k, FolderInfoType.DRIVE, BrowseStorageMethod.None, null))
+                                        .ToArray();
             }
             catch (Exception ex)
             {
@@ -434,10 +413,10 @@ namespace Assets.Scripts.Helpers.BrowsingHelpers
                 BrowsingErrorMessage.PrepareErrorMessageIfNeeded(ex);
             }
 
-            foreach (string dict in directories)
+            foreach (string directory in directories)
             {
-                FileAttributes flags = File.GetAttributes(dict);
-                string folderName = Path.GetFileName(dict);
+                FileAttributes flags = File.GetAttributes(directory);
+                string folderName = Path.GetFileName(directory);
 
                 // Skips names starting with "." or "$" and folders with the Hidden attribute.
                 if (folderName.StartsWith(".") || folderName.StartsWith("$") || (flags & FileAttributes.Hidden) == FileAttributes.Hidden)
@@ -445,8 +424,8 @@ namespace Assets.Scripts.Helpers.BrowsingHelpers
                     continue;
                 }
 
-                DirectoryInfo di = new DirectoryInfo(dict);
-                result.Add(FolderInfo.Create(di.Name, dict, FolderInfoType.FOLDER, BrowseStorageMethod.None, null));
+                DirectoryInfo di = new DirectoryInfo(directory);
+                result.Add(FolderInfo.Create(di.Name, directory, FolderInfoType.FOLDER, BrowseStorageMethod.None, null));
             }
 
             return result.ToArray();
@@ -465,7 +444,7 @@ namespace Assets.Scripts.Helpers.BrowsingHelpers
                     return entry.HostName;
                 }
             }
-            catch (System.Exception)
+            catch (Exception)
             {
                 //Not possible to get hostname
             }

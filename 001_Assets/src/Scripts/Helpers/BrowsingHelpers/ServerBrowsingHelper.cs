@@ -1,6 +1,7 @@
 using Assets.Scripts.Business;
 using Assets.Scripts.Components.FolderMobile;
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Renvetec.Api.Common;
@@ -15,7 +16,7 @@ namespace Assets.Scripts.Helpers.BrowsingHelpers
         /// <summary>
         /// Server mode has no local entry points, so an empty successful list is returned.
         /// </summary>
-        public override System.Collections.IEnumerator GetLocalDevices(System.Action<FoldersResult> onGetDevicesCompleted)
+        public override IEnumerator GetLocalDevices(Action<FoldersResult> onGetDevicesCompleted)
         {
             if(onGetDevicesCompleted != null) { onGetDevicesCompleted(new FoldersResult { ErrorCode = ErrorCode.NoError, Folders = new FolderInfo[0] }); }
             yield break;
@@ -25,7 +26,7 @@ namespace Assets.Scripts.Helpers.BrowsingHelpers
         /// A request with null path and device asks the server for the device list; the callback
         /// can receive null if the request gives no answer.
         /// </summary>
-        public override System.Collections.IEnumerator GetDevices(System.Action<FoldersResult> onGetDevicesCompleted)
+        public override IEnumerator GetDevices(Action<FoldersResult> onGetDevicesCompleted)
         {
             FoldersResult resultFolder = null;
 
@@ -43,7 +44,7 @@ namespace Assets.Scripts.Helpers.BrowsingHelpers
         /// The first DEVICE element in the path names the device; it is null when the path has
         /// none. An empty path list makes lastFolder null.
         /// </summary>
-        public override System.Collections.IEnumerator GetFolders(List<FolderInfo> pathList, Action<FoldersResult> onRefreshCompleted)
+        public override IEnumerator GetFolders(List<FolderInfo> pathList, Action<FoldersResult> onRefreshCompleted)
         {
             FoldersResult resultFolder = null;
 
@@ -54,12 +55,11 @@ namespace Assets.Scripts.Helpers.BrowsingHelpers
             if (onRefreshCompleted != null) { onRefreshCompleted(resultFolder); }
         }
 
-        public override System.Collections.IEnumerator GetFiles(List<FolderInfo> pathList, string[] extensions, Action<FilesResult> onRefreshCompleted)
+        public override IEnumerator GetFiles(List<FolderInfo> pathList, string[] extensions, Action<FilesResult> onRefreshCompleted)
         {
             FilesResult resultFile = null;
 
             FolderInfo lastFolder = pathList.LastOrDefault();
-            string deviceName = pathList.Where(k => k.FolderInfoType == FolderInfoType.DEVICE).Select(k => k.Name).FirstOrDefault();
 
             // The extensions parameter is not used; the request always asks for
             // ScanConst.VideoExtension.
@@ -67,7 +67,7 @@ namespace Assets.Scripts.Helpers.BrowsingHelpers
             if (onRefreshCompleted != null) { onRefreshCompleted(resultFile); }
         }
 
-        protected override System.Collections.IEnumerator GetSmbShares(string path, string username, string cryptedPassword, string workgroup, Action<FolderInfo[]> onResult)
+        protected override IEnumerator GetSmbShares(string path, string username, string cryptedPassword, string workgroup, Action<FolderInfo[]> onResult)
         {
             if (onResult == null)
             {
@@ -89,7 +89,7 @@ namespace Assets.Scripts.Helpers.BrowsingHelpers
             yield break;
         }
 
-        public override System.Collections.IEnumerator TestCredential(FolderInfo path, string username, string cryptedPassword, Action<bool> onResult)
+        public override IEnumerator TestCredential(FolderInfo path, string username, string cryptedPassword, Action<bool> onResult)
         {
             if (onResult == null)
             {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace Renvetec.ServerParameters
 {
@@ -40,7 +39,7 @@ namespace Renvetec.ServerParameters
         public static void Init(List<string> regex)
         {
             _instance = new ImdbRegex();
-            if (regex != null && regex.Count() >= 6)
+            if (regex != null && regex.Count >= 6)
             {
                 _instance.TitleRegex = regex[0];
                 _instance.RatingRegex = regex[1];

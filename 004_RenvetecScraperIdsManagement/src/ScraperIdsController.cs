@@ -146,7 +146,7 @@ namespace Renvetec.ScraperIdsManagement
 
             // Called for its side effect: it may rewrite the stored row to the Renvetec id, so the
             // scraper is read again afterwards instead of reusing the first result.
-            IdsGenericItem idsGenericItem = GetScraperIds(scraper.ScraperId, GetApiCommonItemTypeFromModelItemType(item.Type), ScraperNameConverter.Instance.StringScraperNameToEnum(scraper.ScraperName), repository);
+            GetScraperIds(scraper.ScraperId, GetApiCommonItemTypeFromModelItemType(item.Type), scraperName, repository);
 
             return repository.ItemRepository.GetScraperByItemId(itemId);
         }
@@ -188,26 +188,26 @@ namespace Renvetec.ScraperIdsManagement
                 case Renvetec.Models.Common.ItemType.Movie:
                     if (!string.IsNullOrWhiteSpace(idsGenericItem.TmdbId))
                     {
-                        item = repository.ItemRepository.ItemByScraperId(idsGenericItem.TmdbId.ToString(), ScraperName.Tmdb.ToString(), itemType);
+                        item = repository.ItemRepository.ItemByScraperId(idsGenericItem.TmdbId, ScraperName.Tmdb.ToString(), itemType);
                     }
 
                     if (item == null && !string.IsNullOrWhiteSpace(idsGenericItem.ImdbId))
                     {
-                        item = repository.ItemRepository.ItemByScraperId(idsGenericItem.ImdbId.ToString(), ScraperName.Imdb.ToString(), itemType);
+                        item = repository.ItemRepository.ItemByScraperId(idsGenericItem.ImdbId, ScraperName.Imdb.ToString(), itemType);
                     }
                     break;
 
                 case Renvetec.Models.Common.ItemType.Serie:
                     if (!string.IsNullOrWhiteSpace(idsGenericItem.TheTvdbId))
                     {
-                        item = repository.ItemRepository.ItemByScraperId(idsGenericItem.TheTvdbId.ToString(), ScraperName.TheTvdb.ToString(), itemType);
+                        item = repository.ItemRepository.ItemByScraperId(idsGenericItem.TheTvdbId, ScraperName.TheTvdb.ToString(), itemType);
                     }
                     break;
 
                 case Renvetec.Models.Common.ItemType.Saga:
                     if (!string.IsNullOrWhiteSpace(idsGenericItem.TmdbId))
                     {
-                        item = repository.ItemRepository.ItemByScraperId(idsGenericItem.TmdbId.ToString(), ScraperName.Tmdb.ToString(), itemType);
+                        item = repository.ItemRepository.ItemByScraperId(idsGenericItem.TmdbId, ScraperName.Tmdb.ToString(), itemType);
                     }
                     break;
             }
@@ -377,13 +377,13 @@ namespace Renvetec.ScraperIdsManagement
             // built from the vendor id; a missing or zero one means the API could not map the item.
             if (actualScraperName == ScraperName.Imdb || actualScraperName == ScraperName.Tmdb || actualScraperName == ScraperName.TheTvdb)
             {
-                    var idsGenericItem = this.GetIdsByItemId(repository, itemIdToAssociate);
-                    if (idsGenericItem == null || !idsGenericItem.ZMediaDbId.HasValue || idsGenericItem.ZMediaDbId == 0)
-                    {
-                        return null;
-                    }
-                    idToLinkStr = idsGenericItem.ZMediaDbId.ToString();
+                var idsGenericItem = this.GetIdsByItemId(repository, itemIdToAssociate);
+                if (idsGenericItem == null || !idsGenericItem.ZMediaDbId.HasValue || idsGenericItem.ZMediaDbId == 0)
+                {
+                    return null;
                 }
+                idToLinkStr = idsGenericItem.ZMediaDbId.ToString();
+            }
 
             // GetScraperByItemId returns Renvetec rows without reading their item, so it may be missing.
             Item item = repository.ItemRepository.GetItem(itemIdToAssociate);

@@ -12,17 +12,17 @@ namespace Renvetec.ScraperIdsManagement
     {
         #region Singleton
 
-        private static ScraperNameConverter _scraperNameAdapter;
+        private static ScraperNameConverter _scraperNameConverter;
         public static ScraperNameConverter Instance
         {
             get
             {
-                if (_scraperNameAdapter == null)
+                if (_scraperNameConverter == null)
                 {
-                    _scraperNameAdapter = new ScraperNameConverter();
+                    _scraperNameConverter = new ScraperNameConverter();
                 }
 
-                return _scraperNameAdapter;
+                return _scraperNameConverter;
             }
         }
         #endregion
@@ -32,12 +32,12 @@ namespace Renvetec.ScraperIdsManagement
         /// </summary>
         /// <param name="scraperName">Type en chaîne de caractères à convertir</param>
         /// <returns>type ScraperName en enum, ScraperName.Undefined sinon</returns>
-        public Renvetec.Models.Common.ScraperName StringScraperNameToEnum(string scraperName)
+        public ScraperName StringScraperNameToEnum(string scraperName)
         {
             // Matching ignores case. A null name throws here rather than giving Undefined.
             string scraperNameLower = scraperName.ToLower();
 
-            if (scraperNameLower == Renvetec.Models.Common.ScraperName.Imdb.ToString().ToLower())
+            if (scraperNameLower == ScraperName.Imdb.ToString().ToLower())
             {
                 return ScraperName.Imdb;
             }

@@ -146,9 +146,7 @@ namespace Renvetec.Server.WPF
 
                 if (resultMessageBox == MessageBoxResult.Yes)
                 {
-                    var upgradeResultTmp = await check.Upgrade(VersionChannel.Stable);
-
-                    result = upgradeResultTmp;
+                    result = await check.Upgrade(VersionChannel.Stable);
                     // Any result other than an upgrade error or not-started counts as success, and
                     // the app shuts down after opening check.Uri.
                     if (result != CheckUpdateEnum.UpgradeError && result != CheckUpdateEnum.NotStarted)
@@ -171,7 +169,7 @@ namespace Renvetec.Server.WPF
         }
 
 
-        private void Window_Initialized(object sender, System.EventArgs e)
+        private void Window_Initialized(object sender, EventArgs e)
         {
             // Diagnostics start as soon as the window is initialized, even though it stays hidden.
             MainViewModel.Instance.DiagnosticSequence();

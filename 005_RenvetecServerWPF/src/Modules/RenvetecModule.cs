@@ -54,12 +54,12 @@ namespace Renvetec.Server.WPF.Modules
             
             Bind<ISecurityHelper>().To<LocalSecurityHelper>();
             Bind<IStatHelper>().To<LocalStatHelper>();
-            Bind<Renvetec.BusinessLayer.Api.IRequestPrivilegeHelper>().To<LocalRequestPrivilegeHelper>();
+            Bind<IRequestPrivilegeHelper>().To<LocalRequestPrivilegeHelper>();
             
             Bind<Common.IRenvetecClient>().To<RenvetecClient>();
             // The app host is bound to the self-hosted implementation, so the API runs inside this
             // process.
-            Bind<Renvetec.BusinessLayer.Api.IRenvetecAppHost>().To<Renvetec.Api.RenvetecAppSelfHost>();
+            Bind<IRenvetecAppHost>().To<RenvetecAppSelfHost>();
            
             Bind<IRenvetecService>().To<RenvetecService>();
             Bind<ISqlCacheRepository>().To<LocalSqlCacheRepository>();
@@ -75,9 +75,9 @@ namespace Renvetec.Server.WPF.Modules
             Bind<ITaskManager>().To<LocalTaskManager>().InSingletonScope();
             Bind<IScanManager>().To<LocalScanManager>().InSingletonScope();
             Bind<INfoFactory>().To<NfoFactory>();
-             // RenvetecService is bound both as IRenvetecService and as ServiceStack.IService;
-             // these two bindings give separate instances, not a shared one.
-             Bind<ServiceStack.IService>().To<RenvetecService>();
+            // RenvetecService is bound both as IRenvetecService and as ServiceStack.IService;
+            // these two bindings give separate instances, not a shared one.
+            Bind<ServiceStack.IService>().To<RenvetecService>();
 
         }
     }

@@ -48,27 +48,9 @@ namespace Assets.Scripts.Helpers.BrowsingHelpers
         /// </summary>
         public override IEnumerator GetDevices(Action<FoldersResult> onGetDevicesCompleted)
         {
-            List<string> computers = new List<string>()
-                                     {
-                                         Environment.MachineName
-                                     };
-
-            List<FolderInfo> folderInfos = new List<FolderInfo>();
-
-            foreach (string computer in computers) 
-            {
-                folderInfos.Add(new FolderInfo
-                                {
-                                    BrowseStorageMethod = BrowseStorageMethod.None,
-                                    FolderInfoType = FolderInfoType.DEVICE,
-                                    Name = computer,
-                                    Path = @"\\" + computer
-                                });
-            }
-
-            // Reset so the list is only filled by the worker thread; it is read after
-            // WaitThreadOver returns, and stays null if discovery throws.
-            computers = null;
+            // Filled only by the worker thread; it is read after WaitThreadOver returns, and stays
+            // null if discovery throws.
+            List<string> computers = null;
 
             ThreadedMethod threadedMethod = new ThreadedMethod(() =>
                                                                {
@@ -85,8 +67,7 @@ namespace Assets.Scripts.Helpers.BrowsingHelpers
                 computers.Add(Environment.MachineName);
             }
 
-            // The discovered list names the local machine too, so the entries made before discovery go.
-            folderInfos.Clear();
+            List<FolderInfo> folderInfos = new List<FolderInfo>();
 
             //Répondre en fonction des ordinateurs trouvés
             foreach (string computer in computers)
